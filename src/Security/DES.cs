@@ -1,0 +1,7 @@
+namespace WOL.Security
+{
+    public abstract class DES : SymmetricAlgorithm
+    {
+        public DES () { }
+    }
+}
