@@ -282,7 +282,7 @@ namespace WOL
 						default:
                             // User device-type nodes carry the tag ":" + GUID. Substring(1) strips
                             // the colon. An unknown type falls back to all hosts.
-                            WOLDeviceType dt = WOLDeviceType.GetDeviceType(((string)Tree.SelectedNode.Tag).Substring(1));
+                            WOLDeviceType dt = WOLDeviceType.GetAllDeviceType(((string)Tree.SelectedNode.Tag).Substring(1));
                             if(dt==null)
                             {
                                 hosts.AddRange(WOLApp.WORKSPACE.RootFolder.GetHostsRecursive());
@@ -631,6 +631,7 @@ namespace WOL
         private void CheckDeleteGroup(string g)
         {
             if (g == "" || g == null) return;
+            g = g.ToUpper();
             if (WOLApp.WORKSPACE.RootFolder.GetHostsByWorkgroup(g).Length < 1)
             {
                 foreach (TreeNode node in NodeWorkGroups.Nodes)
@@ -650,6 +651,7 @@ namespace WOL
         private void CheckAddGroup(string g)
         {
             if (g == "" || g == null) return;
+            g = g.ToUpper();
             foreach (TreeNode node in NodeWorkGroups.Nodes)
             {
                 if ((string)node.Tag == g)
@@ -747,11 +749,11 @@ namespace WOL
                             }
                             else
                             {
-                                // Device-type icons follow the built-in images. Example: with 8
-                                // built-in images, type index 2 uses image 10. This holds only
-                                // while RebuildTree adds type icons in the same order GetTypeIndex
-                                // counts them.
-                                item.ImageIndex = DefaultSymbolCount + WOLDeviceType.GetTypeIndex(host.UserDeviceTypeObject.GUID);
+                                // Device-type icons follow the built-in images in the order that
+                                // RebuildTree adds them, so the item takes the icon of its type's
+                                // node.
+                                foreach (TreeNode n in NodeTypes.Nodes)
+                                    if ((string)n.Tag == ":" + host.UserDeviceType) item.ImageIndex = n.ImageIndex;
                             }
 							break;
 					}

@@ -36,14 +36,14 @@ namespace WOL
             // language part of each file name.
             string cul = System.Globalization.CultureInfo.CurrentCulture.Name.ToLower();
             // Nach Language.File im Programmit Installationsverzeichnis und auf Speicherkarte schauen (Directory.GetFiles("*.language")).
-            string[] files = System.IO.Directory.GetFiles(WOL.Tools.ApplicationFolder, "WOLT.*.language");
+            string[] files = System.IO.Directory.GetFiles(Tools.ApplicationFolder, "WOLT.*.language");
             foreach (string n in files)
             {
                 string fp = System.IO.Path.GetFileName(n);
                 IniFile iniFile = new IniFile(n, true);
                 // Matches when the culture starts with the file name's captured part plus "-", so
                 // "de" matches "de-at" but not "dex-..".
-                if (cul.StartsWith(WOL.RX.PARSELANFN.Replace(fp, "$1").ToLower() + "-"))
+                if (cul.StartsWith(RX.PARSELANFN.Replace(fp, "$1").ToLower() + "-"))
                 {
                     // Renamed before the check below, so the culture-matching file becomes the
                     // default in the same pass; a later match overrides an earlier one.

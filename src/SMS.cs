@@ -87,6 +87,14 @@ namespace WOL
                             HandlerMessage+=Language.GetString("ResponseForced")+"\n";
                             Application.DoEvents();
                         }
+                        else if (c=="w" && z==(l.Count-1)) // last word in message?
+                        {
+                            lStatus.Text+="\r\n"+Language.GetString("MissingParameters");
+                            Application.DoEvents();
+                            DEV.Debug("Missing parameters",DEV.DebugLevel.Dev);
+                            HandlerMessage+=Language.GetString("MissingParameters");
+                            break;
+                        }
                     }
                     else // string
                     {
@@ -110,15 +118,6 @@ namespace WOL
 
                         if (c=="w") // wake
                         {
-                            if (z==(l.Count-1)) // last word in message?
-                            {
-                                lStatus.Text+="\r\n"+Language.GetString("MissingParameters");
-                                Application.DoEvents();
-                                DEV.Debug("Missing parameters",DEV.DebugLevel.Dev);
-                                HandlerMessage+=Language.GetString("MissingParameters");
-                                break;
-                            }
-
                             WOLHost h=null;                                
 
                             if (RX.IsValidHostName(l[z])) // hostname

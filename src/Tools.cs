@@ -113,9 +113,9 @@ namespace WOL
         {
             get
             {
-                // CodeBase is a URI, so the directory is turned back into a local path through
-                // Uri.
-                return new Uri(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase)).LocalPath;
+                // CodeBase is a URI, so it is turned back into a local path through Uri before its
+                // directory is taken.
+                return Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
             }
         }
 

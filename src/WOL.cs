@@ -82,7 +82,7 @@ namespace WOL
 		/// </summary>
 		public static void WakeUp(WOLHost h)
         {
-			String smdpwd = null;
+			String smdpwd = h.SecureOn;
             if (h.SecureOn == null && WOLApp.INI["SecureOn"] != "")
             {
                 smdpwd = WOLApp.Crypter.Decrypt(WOLApp.INI["SecureOn"]);

@@ -1,3 +1,5 @@
+using System.Security.Cryptography;
+
 namespace WOL.Security
 {
     public abstract class RSA : AsymmetricAlgorithm 
