@@ -190,6 +190,7 @@ namespace WOL
             }
             iRespond.Checked = WOLApp.INI["SMSRespond"] == "1";
             iDelete.Checked = WOLApp.INI["SMSDelete"] == "1";
+            iValidation.Checked = WOLApp.INI["LesserValidation"] == "1";
         }
 
         /// <summary>
