@@ -74,7 +74,7 @@ namespace Microsoft.WindowsMobile.PocketOutlook
         private static readonly Dictionary<string, MessageCondition> Launchers = new Dictionary<string, MessageCondition>();
         private static Timer Poll = null;
 
-        internal static string Folder { get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sms"); } }
+        internal static string Folder { get { return Path.Combine(Path.GetDirectoryName(typeof(SmsStore).Assembly.Location), "sms"); } }
         internal static string Inbox { get { return Path.Combine(Folder, "inbox"); } }
         internal static string Outbox { get { return Path.Combine(Folder, "outbox"); } }
 
