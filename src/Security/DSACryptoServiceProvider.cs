@@ -27,12 +27,12 @@ namespace WOL.Security
 
         public override byte[] SignHash(byte[] rgbHash, string str)
         {
-            return dsa.SignHash(rgbHash, CryptoConfig.MapNameToOID(str));
+            return dsa.SignHash(rgbHash, str);
         }
 
         public override bool VerifyHash(byte[] rgbHash, string str, byte[] rgbSignature)
         {
-            return dsa.VerifyHash(rgbHash, CryptoConfig.MapNameToOID(str), rgbSignature);
+            return dsa.VerifyHash(rgbHash, str, rgbSignature);
         }
 
         public override DSAParameters ExportParameters(bool includePrivateParameters)
