@@ -60,7 +60,7 @@ namespace Microsoft.WindowsMobile.PocketOutlook
         {
             Directory.CreateDirectory(SmsStore.Outbox);
             File.WriteAllText(Path.Combine(SmsStore.Outbox, DateTime.Now.ToString("yyyyMMddHHmmssfff") + "-" + Guid.NewGuid().ToString("N") + ".txt"),
-                _To + "\n" + _Body, Encoding.UTF8);
+                _To + "\n" + _Body, new UTF8Encoding(false));
         }
     }
 
