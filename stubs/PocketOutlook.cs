@@ -93,7 +93,11 @@ namespace Microsoft.WindowsMobile.PocketOutlook
         internal static void Remove(MessageInterceptor mi)
         {
             Interceptors.Remove(mi);
-            if (Interceptors.Count == 0 && Poll != null) Poll.Enabled = false;
+            if (Interceptors.Count == 0 && Poll != null)
+            {
+                Poll.Dispose();
+                Poll = null;
+            }
         }
 
         internal static void SetLauncher(string id, MessageCondition condition)
@@ -119,7 +123,8 @@ namespace Microsoft.WindowsMobile.PocketOutlook
         private static void Poll_Tick(object sender, EventArgs e)
         {
             // No new tick while a handler (a modal window) still runs.
-            Poll.Enabled = false;
+            Timer poll = Poll;
+            poll.Enabled = false;
             try
             {
                 if (!Directory.Exists(Inbox)) return;
@@ -158,7 +163,7 @@ namespace Microsoft.WindowsMobile.PocketOutlook
             }
             finally
             {
-                if (Interceptors.Count > 0) Poll.Enabled = true;
+                if (Poll == poll) poll.Enabled = true;
             }
         }
     }
