@@ -31,7 +31,7 @@ namespace WOL.Tests
 
         private void Tick(object sender, EventArgs e)
         {
-            answered.RemoveWhere(f => !f.Visible); if (Environment.GetEnvironmentVariable("UIDBG") != null) { foreach (Form f in Application.OpenForms) Console.WriteLine("DBG " + f.GetType().Name + " v=" + f.Visible + " m=" + f.Modal + " " + f.Text); }
+            answered.RemoveWhere(f => !f.Visible);
             Form top = null;
             foreach (Form f in Application.OpenForms)
                 if (f.Visible && f.Modal && !answered.Contains(f)) top = f;
