@@ -528,7 +528,7 @@ namespace WOL
                         int mastercount=0;
                         foreach (WOLHost test in WOLApp.WORKSPACE.RootFolder.GetHostsRecursive())
                         {
-                            if (test.MAC == host.MAC && test!=host)
+                            if (test.MAC.ToUpper() == host.MAC.ToUpper() && test!=host)
                             {
                                 mastercount++;
                                 // One match is enough to reject the MAC, so the search stops at
@@ -725,6 +725,7 @@ namespace WOL
 					item.Text=host.Name;
 					item.SubItems.Add(host.IPAddressView);
 					item.SubItems.Add(host.MAC);
+					item.SubItems.Add(host.Comment);
 					switch(host.DisplayDeviceType)
 					{
 						case WOLHost.DisplayDeviceTypes.Gateway:
@@ -1197,6 +1198,7 @@ namespace WOL
                 // Runs whether or not the restore succeeded. A restored session has no file name,
                 // so the next save goes through Save As.
                 WOLApp.WORKSPACE.FileName = "";
+                RebuildTree();
             }
 		}
         /// <summary>

@@ -38,6 +38,12 @@ namespace WOL {
 
 		private WOLHost Host;
 		/// <summary>
+		/// The host's values and folder as the editor found them; Cancel puts them back, also after
+		/// a Save that the caller refused.
+		/// </summary>
+		private string OldData;
+		private WOLFolder OldFolder;
+		/// <summary>
 		/// The folders and types in the order of the boxes' items.
 		/// </summary>
 		private List<WOLFolder> Folders = new List<WOLFolder>();
@@ -53,6 +59,8 @@ namespace WOL {
 			InitializeComponent();
 			this.SetLanguage();
 			this.Host = host;
+			this.OldData = ((IObjectSerializable)host).GetData();
+			this.OldFolder = host.Folder;
 
 			this.iName.Text = host.Name;
 			this.iIP.Text = host.IPAddress;
@@ -156,6 +164,8 @@ namespace WOL {
 			this.Close();
 		}
 		private void M_Cancel_Click(object sender, System.EventArgs e) {
+			((IObjectSerializable)this.Host).SetData(this.OldData);
+			this.Host.Folder = this.OldFolder;
 			this.DialogResult = DialogResult.Cancel;
 			this.Close();
 		}

@@ -836,6 +836,7 @@ namespace WOL
             // 
             this.bAdd.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
+            this.bAdd.Enabled = false;
             this.bAdd.Location = new System.Drawing.Point(150, 200);
             this.bAdd.Name = "bAdd";
             this.bAdd.Size = new System.Drawing.Size(83, 20);
@@ -889,6 +890,7 @@ namespace WOL
             this.lTypes.Location = new System.Drawing.Point(0, 0);
             this.lTypes.Name = "lTypes";
             this.lTypes.Size = new System.Drawing.Size(240, 89);
+            this.lTypes.SmallImageList = this.TypeImages;
             this.lTypes.TabIndex = 0;
             this.lTypes.View = System.Windows.Forms.View.Details;
             this.lTypes.SelectedIndexChanged += new System.EventHandler(this.lTypes_SelectedIndexChanged);
@@ -911,6 +913,7 @@ namespace WOL
             // DevicesMenu_Remove
             // 
             this.DevicesMenu_Remove.Text = "Remove";
+            this.DevicesMenu_Remove.Click += new System.EventHandler(this.bRemove_Click);
             // 
             // SIP
             // 

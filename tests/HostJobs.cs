@@ -68,16 +68,27 @@ namespace WOL.Tests
             Assert.Empty(WOLApp.WORKSPACE.RootFolder.GetFolder("Office", WOLFolder.FolderIDTypes.Name).Hosts);
             Assert.Equal("192.168.0.6", h.IPAddress);
 
+            // Another host's MAC in lower case is refused, and Cancel then leaves the host as it was.
+            WOLApp.WORKSPACE.RootFolder.AddHost(Host("pc2", "00:11:22:33:44:AA", 1));
             SelectHosts("pc1");
-            using (new Ui(f => { Ui.Type(f, "iName", "changed"); Ui.Click(f, "M_Cancel"); }))
+            using (ui = new Ui(f =>
+            {
+                Ui.Type(f, "iComment", "changed");
+                Ui.Field<ComboBox>(f, "iFolder").SelectedItem = "Office";
+                Ui.Type(f, "iMAC", "00:11:22:33:44:aa");
+                Ui.Click(f, "M_Save");
+            }, Ui.Press(DialogResult.OK), f => Ui.Click(f, "M_Cancel")))
                 Ui.Click(Gui, "M_Host_Edit");
-            Assert.Equal("pc1", h.Name);
+            Assert.Equal("MessageBoxForm: MAC exists", ui.Seen[1]);
+            Assert.Equal("", h.Comment);
+            Assert.Equal("00:11:22:33:44:56", h.MAC);
+            Assert.Same(WOLApp.WORKSPACE.RootFolder, h.Folder);
 
             SelectHosts("pc1");
             using (new Ui(Ui.Press(DialogResult.Yes)))
                 Ui.Click(Gui, "M_Host_Delete");
-            Assert.Empty(WOLApp.WORKSPACE.RootFolder.GetHostsRecursive());
-            Assert.Empty(Listed());
+            Assert.Single(WOLApp.WORKSPACE.RootFolder.GetHostsRecursive());
+            Assert.Equal(new string[] { "pc2" }, Listed());
         }
 
         [Fact]

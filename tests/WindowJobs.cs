@@ -41,6 +41,7 @@ namespace WOL.Tests
                 ComboBox lang = Ui.Field<ComboBox>(f, "iLanguage");
                 lang.SelectedItem = "Deutsch";
                 Assert.Equal("Datei", Gui.Menu.MenuItems[0].Text);
+                Assert.Equal("Über", Ui.Field<MenuItem>(Gui, "M_About").Text);
                 Ui.Field<CheckBox>(f, "iAutoopen").CheckState = CheckState.Checked;
                 Ui.Field<CheckBox>(f, "iAutosave").CheckState = CheckState.Checked;
                 Ui.Field<CheckBox>(f, "iValidation").CheckState = CheckState.Checked;
@@ -81,11 +82,13 @@ namespace WOL.Tests
                 Assert.True(Ui.Field<CheckBox>(f, "iValidation").Checked);
                 Assert.Equal(9, Ui.Field<NumericUpDown>(f, "iPort").Value);
                 Ui.Field<TabControl>(f, "Tabs").SelectedTab = Ui.Field<TabPage>(f, "tDevices");
+                Assert.False(Ui.Field<LinkLabel>(f, "bAdd").Enabled);
                 ListView types = Ui.Field<ListView>(f, "lTypes");
                 Assert.Equal("Camera", types.Items[0].Text);
+                Assert.Same(Ui.Field<ImageList>(f, "TypeImages"), types.SmallImageList);
                 types.Items[0].Selected = true;
                 Application.DoEvents();
-                Ui.Click(f, "bRemove");
+                Ui.Click(f, "DevicesMenu_Remove");
                 Assert.Equal(0, types.Items.Count);
                 Ui.Click(f, "M_Close");
             }, Ui.Press(DialogResult.Yes)))

@@ -135,6 +135,8 @@ namespace WOL.Tests
                 Assert.Equal("MessageBoxForm: Restored session", ui.Seen[0]);
             }
             AssertFilled();
+            Assert.Equal("Office", Local.Nodes[3].Nodes[0].Text);
+            Assert.Equal("first", List.Items[0].SubItems[3].Text);
             Assert.Equal("", WOLApp.WORKSPACE.FileName);
             Assert.False(System.IO.File.Exists(Path.Combine(Tools.ApplicationFolder, "WOL.dat.backup")));
         }
