@@ -1224,6 +1224,13 @@ namespace WOL
                 try
                 {
                     MI = new MessageInterceptor(act);
+                    // Only messages that start with the password and a space are taken (and
+                    // deleted, with SMSDelete set); every other message stays in the inbox.
+                    MI.MessageCondition = new MessageCondition();
+                    MI.MessageCondition.CaseSensitive = true;
+                    MI.MessageCondition.ComparisonType = MessagePropertyComparisonType.StartsWith;
+                    MI.MessageCondition.ComparisonValue = WOLApp.Crypter.Decrypt(WOLApp.INI["SMSPwd"]) + " ";
+                    MI.MessageCondition.Property = MessageProperty.Body;
                     MI.MessageReceived += new MessageInterceptorEventHandler(MI_MessageReceived);
                 }
                 catch (Exception ex)

@@ -80,7 +80,8 @@ namespace WOL
                     tCl = ius.Read(buffer, 0, cl);
                     obms.Write(buffer, 0, tCl);
                     p += tCl;
-                    if (tCl < cl) { break; }
+                    // A read may give less than a chunk before the end; only 0 marks the end.
+                    if (tCl < 1) { break; }
                 }
                 ius.Close();
                 obms.Close();
@@ -89,7 +90,10 @@ namespace WOL
             else
             {
                 buffer = new byte[ol];
-                ius.Read(buffer, 0, buffer.Length);
+                // A read may give less than asked for, so reading goes on until the buffer is full.
+                int r = 0;
+                int n;
+                while (r < buffer.Length && (n = ius.Read(buffer, r, buffer.Length - r)) > 0) { r += n; }
                 ius.Close();
                 return buffer;
             }
@@ -142,7 +146,7 @@ namespace WOL
                 // once.
                 if (total < 200 * 1024)
                 {
-                    if (current <= Chunk)
+                    if (current <= Chunk + 1)
                     {
                     s(-1, -1, -1, "");
                 }

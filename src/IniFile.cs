@@ -33,7 +33,8 @@ namespace WOL
 
         public IniFile(String fileName, Boolean load)
         {
-            this.Load(fileName);
+            this.FileName = fileName;
+            if (load) this.Load(fileName);
         }
 
         public String Password
@@ -155,9 +156,10 @@ namespace WOL
                         StringBuilder bldr = new StringBuilder();
                         // Sorting keeps keys that share a group prefix next to each other, so each
                         // [GRP] header is written only once. For example, "A.x" and "A.y" come out
-                        // under a single [A] header as x and y.
+                        // under a single [A] header as x and y. Keys with no dot come first, before
+                        // any header.
                         List<String> keys = new List<String>(_Keys);
-                        keys.Sort();
+                        keys.Sort(delegate(String a, String b) { return a.Contains(".") == b.Contains(".") ? a.CompareTo(b) : (a.Contains(".") ? 1 : -1); });
                         String GRP = "";
 
                         foreach (String key in keys)
@@ -174,9 +176,6 @@ namespace WOL
                                 }
                             }
 
-                            // A key with no dot that sorts after a group is written under that
-                            // group's header. On reload it is then stored as both "key" and
-                            // "GRP.key".
                             if (GRP != "")
                             {
                                 if (key.StartsWith(GRP + "."))
@@ -423,7 +422,7 @@ namespace WOL
                 finally
                 {
                     GC.Collect();
-                    System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
+                    System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
                 }
             }
             else

@@ -144,7 +144,7 @@ namespace WOL
             // the key marks text found in neither.
             if (_CurrentLanguage[key] == "")
             {
-                if (_DefaultLanguage[key] == "")
+                if (_DefaultLanguage == null || _DefaultLanguage[key] == "")
                 {
                     return "$" + key;
                 }

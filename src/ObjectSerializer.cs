@@ -123,7 +123,8 @@ namespace WOL
             {
                 return new DeserializedObject(new IniFile(), new string[0]);
             }
-			string[] parts = data.Split(" ".ToCharArray());
+			// The space after settings with no objects is no empty object.
+			string[] parts = data.TrimEnd(' ').Split(" ".ToCharArray());
 			IniFile settings;
 			// "-" marks empty settings and also lets object lists be given with no settings.
 			if (parts[0] != "-")

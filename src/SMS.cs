@@ -247,6 +247,9 @@ namespace WOL
                                     catch (Exception ex)
                                     {
                                         DEV.Debug(ex.ToString(),DEV.DebugLevel.Exceptions);
+                                        string err=Language.GetString("Host")+" \""+h.Name+"\" "+Language.GetString("NotWaked")+": "+ex.Message;
+                                        lStatus.Text+="\r\n"+err;
+                                        HandlerMessage+=err+"\n";
                                     }
                                 }
 

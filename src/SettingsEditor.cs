@@ -169,7 +169,7 @@ namespace WOL
                 // assigning such a value to iPort directly would throw, since its Maximum is
                 // 65535.
                 decimal Port = 7;
-                Tools.TryParseDecimal(WOLApp.INI["Port"], out Port);
+                if (!decimal.TryParse(WOLApp.INI["Port"], out Port)) Port = 7;
                 if (Port < 0 || Port > 65535) Port = 7;
                 iPort.Value = Port;
             }
@@ -410,6 +410,7 @@ namespace WOL
                 Image img = new Bitmap(ofd.FileName);
                 if (!img.Size.Equals(p.Size))
                 {
+                    img.Dispose();
                     MessageBox.Show(Language.GetString("T_ImageSize") + " (" + p.Size.Width + "x" + p.Size.Height + " px)", Language.GetString("H_ImageSize"), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                     return;
                 }
@@ -469,6 +470,7 @@ namespace WOL
 		{
 			if (disposing)
 			{
+				Language.LanguageChanged -= new Language.LanguageChangedDelegate(Language_LanguageChanged);
 				if (components != null) 
 				{
 					components.Dispose();

@@ -42,13 +42,13 @@ namespace WOL
                     }
                     else
                     {
-                        // The final part is added only when the loop reaches it, so a string with
-                        // fewer separators than count-1 loses its trailing text; ("a,b", ",", 5)
-                        // gives just "a".
                         res.Add(str.Substring(i));
                         break;
                     }
                 }
+                // With fewer separators than count-1 the text after the last one is still a part;
+                // ("a,b", ",", 5) gives "a" and "b".
+                if (res.Count < count) res.Add(sb.ToString());
             }
             return res.ToArray();
         }

@@ -64,7 +64,7 @@ namespace WOL
 				if ( Active )
 				{
 					//Set the correct socket option
-					Client.SetSocketOption(System.Net.Sockets.SocketOptionLevel.Socket, System.Net.Sockets.SocketOptionName.Broadcast, 0 );
+					Client.SetSocketOption(System.Net.Sockets.SocketOptionLevel.Socket, System.Net.Sockets.SocketOptionName.Broadcast, 1 );
 				}
 			}
 		}
@@ -135,10 +135,12 @@ namespace WOL
 
             if (h.Gateway == "")
             {
-                WOLTTool m = new WOLTTool();
-                m.Connect(IPAddress.Broadcast, h.Port);
-                m.SetClientToBrodcastMode();
-                m.Send(pkt, pkt.Length);
+                using (WOLTTool m = new WOLTTool())
+                {
+                    m.Connect(IPAddress.Broadcast, h.Port);
+                    m.SetClientToBrodcastMode();
+                    m.Send(pkt, pkt.Length);
+                }
             }
 
 
@@ -166,7 +168,7 @@ namespace WOL
                         {
                             gw = h.Gateway;
                         }
-                        SendUDP2(pkt, new IPEndPoint(IPAddress.Parse(gw), h.GatewayPort));
+                        SendUDP(pkt, new IPEndPoint(IPAddress.Parse(gw), h.GatewayPort));
                     }
                 }
                 catch

@@ -103,13 +103,15 @@ namespace WOL
         {
             get
             {
-                // Reads through the locked property but does not hold the lock across both reads.
-                if (WORKSPACE == null)
+                // Reads the locked property once, so a workspace set to null meanwhile is not read
+                // again.
+                WOLWorkspace ws = WORKSPACE;
+                if (ws == null)
                 {
                     return null;
                 }
 
-                return WORKSPACE.NetworkFolder;
+                return ws.NetworkFolder;
             }
         }
 

@@ -214,12 +214,15 @@ namespace WOL
             this._Name = settings["Name"];
             this._GUID = settings["GUID"];
             using(System.IO.MemoryStream mem = new System.IO.MemoryStream(Convert.FromBase64String(settings["SmallIcon"])))
+            using (Bitmap icon = new Bitmap(mem))
             {
-                this._SmallIcon = new Bitmap(mem);
+                // A copy, because a bitmap read from a stream needs that stream as long as it lives.
+                this._SmallIcon = new Bitmap(icon);
             }
             using (System.IO.MemoryStream mem = new System.IO.MemoryStream(Convert.FromBase64String(settings["BigIcon"])))
+            using (Bitmap icon = new Bitmap(mem))
             {
-                this._BigIcon = new Bitmap(mem);
+                this._BigIcon = new Bitmap(icon);
             }
         }
     }

@@ -366,9 +366,8 @@ namespace WOL
 
                 foreach (WOLFolder f in _Folders)
                 {
-                    // Recursion passes the upper-cased id. This is harmless for IP because digits
-                    // and dots have no case.
-                    WOLHost h = f.GetHost(up, type);
+                    // Recursion passes the id as given, so an IP is compared exactly at every level.
+                    WOLHost h = f.GetHost(id, type);
                     if (h != null)
                     {
                         return h;

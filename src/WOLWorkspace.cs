@@ -924,8 +924,16 @@ namespace WOL
             }
             // ScanningNetwork stays true until the very end, including after an exception.
             // Background triggers skip their run while it is set, so at most one merge into
-            // NetworkFolder happens at a time.
-            ScanningNetwork = true;
+            // NetworkFolder happens at a time. It is checked and set under one lock, so of two
+            // scans that start together only one runs.
+            lock (THREADLOCK)
+            {
+                if (_ScanningNetwork)
+                {
+                    return new WOLHost[0];
+                }
+                _ScanningNetwork = true;
+            }
             // NewHosts is set by WOL_NetworkHostFound during FindHosts. It is cleared here so that
             // only hosts found in this pass force the change event below.
             NewHosts = false;
@@ -1161,12 +1169,12 @@ namespace WOL
             {
                 bool Update = WOLApp.INI["AutoUpdate"] == "1";
                 bool AskUser = false;
-                // When AutoUpdate is off, a non-quiet run with askSave set turns Update on and
-                // marks AskUser.
+                // When AutoUpdate is off, a non-quiet run with askSave set marks AskUser and asks
+                // the user, whose answer turns Update on or leaves it off.
                 if ((!Update && Program.Args.Contains("/quiet") == false) && askSave == true)
                 {
                     AskUser = true;
-                    Update = true;
+                    Update = MessageBox.Show(Language.GetString("T_UpdateHosts"), Language.GetString("H_UpdateHosts"), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes;
                 }
                 if (Update || (AskUser == false && force == true))
                 {

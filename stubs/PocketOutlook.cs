@@ -184,7 +184,8 @@ namespace Microsoft.WindowsMobile.PocketOutlook.MessageInterception
 
     public enum MessagePropertyComparisonType
     {
-        EndsWith
+        EndsWith,
+        StartsWith
     }
 
     public class MessageCondition
@@ -197,7 +198,9 @@ namespace Microsoft.WindowsMobile.PocketOutlook.MessageInterception
         internal bool Matches(SmsMessage msg)
         {
             StringComparison cmp = CaseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
-            return ComparisonValue != null && msg.Body.EndsWith(ComparisonValue, cmp);
+            if (ComparisonValue == null) return false;
+            if (ComparisonType == MessagePropertyComparisonType.StartsWith) return msg.Body.StartsWith(ComparisonValue, cmp);
+            return msg.Body.EndsWith(ComparisonValue, cmp);
         }
     }
 

@@ -7,7 +7,8 @@ namespace WOL.Tests
 {
     /// <summary>
     /// The rules that the jobs rest on: what counts as a MAC, an IP or a host name, how a host is
-    /// looked up, how the SMS commands are read, and how a workspace from a newer version opens.
+    /// looked up, how a scan updates saved hosts, how text is split into parts, how the SMS
+    /// commands are read, and how a workspace from a newer version opens.
     /// </summary>
     public class Rules : ProgramTest
     {
@@ -49,6 +50,31 @@ namespace WOL.Tests
             Assert.Same(b, root.GetHost("PC"));
             Assert.Null(root.GetHost("pc 1"));
             Assert.Same(sub, root.GetFolder("sub", WOLFolder.FolderIDTypes.Name));
+        }
+
+        [Fact]
+        public void AScanUpdatesASavedHostOnlyWhenTheUserSaysYes()
+        {
+            Start();
+            WOLApp.INI["AutoUpdate"] = "0";
+            WOLHost saved = Host("pc1", "00:11:22:33:44:55", 1);
+            WOLApp.WORKSPACE.RootFolder.AddHost(saved);
+            System.Collections.Generic.List<WOLHost> found = new System.Collections.Generic.List<WOLHost>();
+            found.Add(Host("pc1-new", "00:11:22:33:44:55", 1));
+            using (new Ui(Ui.Press(DialogResult.No)))
+                WOLApp.WORKSPACE.FindHostUpdates(found, true, false);
+            Assert.Equal("pc1", saved.Name);
+            using (new Ui(Ui.Press(DialogResult.Yes)))
+                WOLApp.WORKSPACE.FindHostUpdates(found, true, false);
+            Assert.Equal("pc1-new", saved.Name);
+        }
+
+        [Fact]
+        public void SplittingKeepsTheTextAfterTheLastSeparator()
+        {
+            Assert.Equal(new string[] { "a", "b,c" }, Tools.Split("a,b,c", ",", 2));
+            Assert.Equal(new string[] { "a", "b" }, Tools.Split("a,b", ",", 5));
+            Assert.Equal(new string[] { "a" }, Tools.Split("a", ",", 2));
         }
 
         private string Handle(string body)

@@ -109,6 +109,7 @@ namespace WOL.Tests
             WOLApp.INI["SMS"] = "1";
             WOLApp.INI["SMSPwd"] = WOLApp.Crypter.Encrypt("pw");
             WOLApp.INI["SMSRespond"] = "1";
+            WOLApp.INI["SMSDelete"] = "1";
             Start();
             WOLApp.WORKSPACE.RootFolder.AddHost(Host("pc1", "00:11:22:33:44:55", listener.Port));
             WOLApp.WORKSPACE.RootFolder.AddHost(Host("pc2", "00:11:22:33:44:66", listener.Port));
@@ -117,6 +118,7 @@ namespace WOL.Tests
             Assert.True(Ui.Pump(() => !Directory.Exists(Store("inbox")) || Directory.GetFiles(Store("inbox")).Length == 0, 5));
             Application.DoEvents();
             Assert.Equal(0, listener.Pending);
+            Assert.Single(Directory.GetFiles(Store("read")));
 
             string[] status = new string[1];
             Ui ui;

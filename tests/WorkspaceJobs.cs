@@ -216,6 +216,7 @@ namespace WOL.Tests
             using (new Ui(f => { Ui.Type(f, "iPwd", "geheim"); Ui.Click(f, "M_Ok"); }))
                 Assert.True(loaded.Load(ini));
             Assert.Equal("1", loaded["AutoOpen"]);
+            Assert.Same(Cursors.Default, Cursor.Current);
         }
     }
 }
