@@ -168,7 +168,7 @@ namespace WOL
                 // If parsing fails or the stored number lies outside 0..65535, port 7 is used;
                 // assigning such a value to iPort directly would throw, since its Maximum is
                 // 65535.
-                decimal Port = 7;
+                decimal Port;
                 if (!decimal.TryParse(WOLApp.INI["Port"], out Port)) Port = 7;
                 if (Port < 0 || Port > 65535) Port = 7;
                 iPort.Value = Port;
