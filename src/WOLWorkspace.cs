@@ -543,7 +543,19 @@ namespace WOL
                         _Saved = false;
                         if (!silent)
                         {
-                            if (MessageBox.Show(ex.ToString(), Language.GetString("ErrorSavingDatabase"), MessageBoxButtons.RetryCancel, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1) == DialogResult.Retry)
+                            // The lock is let go while the question is open, so a save that fails
+                            // on a boot thread does not hold up the window's thread.
+                            DialogResult answer;
+                            Monitor.Exit(THREADLOCK);
+                            try
+                            {
+                                answer = MessageBox.Show(ex.ToString(), Language.GetString("ErrorSavingDatabase"), MessageBoxButtons.RetryCancel, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
+                            }
+                            finally
+                            {
+                                Monitor.Enter(THREADLOCK);
+                            }
+                            if (answer == DialogResult.Retry)
                             {
                                 continue;
                             }
