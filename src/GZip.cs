@@ -156,7 +156,7 @@ namespace WOL
                 if (current < 0) { current = 0; }
                 if (current > total) { current = total; }
                 // E.g. total 300000, current 150001 gives 51 because of the ceiling.
-                s(total, current, (int)Math.Ceiling((double)current / (double)total * 100.0), text);
+                s(total, current, (int)Math.Ceiling((double)current / total * 100.0), text);
             }
                 // Pumps the message queue so the UI can redraw between chunks; runs on every call
                 // while a handler is attached.

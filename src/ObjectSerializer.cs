@@ -69,8 +69,7 @@ namespace WOL
             {
                 m.Position = 0;
                 byte[] dec = GZip.Decompress(m);
-                DeserializedObject o = DecodeData(Encoding.Default.GetString(dec, 0, dec.Length));
-                return o;
+                return DecodeData(Encoding.Default.GetString(dec, 0, dec.Length));
             }
         }
 

@@ -356,7 +356,6 @@ namespace WOL
             TypeImages.Images.Clear();
             this.lTypes.Items.Clear();
 
-            List<ListViewItem> TheList = new List<ListViewItem>();
             SortedList<string, ListViewItem> Sorted = new SortedList<string, ListViewItem>();
 
             foreach (WOLDeviceType dt in WOLDeviceType.AllTypes)
@@ -374,9 +373,8 @@ namespace WOL
                 Sorted[dt.Name] = i;
             }
             foreach (KeyValuePair<string, ListViewItem> item in Sorted)
-                TheList.Add(item.Value);
+                this.lTypes.Items.Add(item.Value);
             
-            foreach (ListViewItem ii in TheList) this.lTypes.Items.Add(ii);
 
             this.lTypes.ResumeLayout(true);
             lTypes.EndUpdate();

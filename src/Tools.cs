@@ -30,7 +30,6 @@ namespace WOL
                 StringBuilder sb = new StringBuilder();
                 for (int i = 0; i < str.Length; i++)
                 {
-                    char c = str[i];
                     if (res.Count < count - 1)
                     {
                         if (str[i] == seperator[0])

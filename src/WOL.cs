@@ -308,8 +308,7 @@ namespace WOL
         }
         public static string GetWorkgroupFromHost(string host)
         {
-			String result = null;
-			return result;
+			return null;
         }
         public static void GetNBData(WOLHost h)
         {
