@@ -1016,27 +1016,27 @@ namespace WOL
             }
 
             this.Folders.Clear();
-            hsts = ObjectSerializer.DecodeObjects(objects, "F");
-            for (int i = 0; i < hsts.Length; i++)
+            ObjectSerializer.DeserializedObject[] fldrs = ObjectSerializer.DecodeObjects(objects, "F");
+            for (int i = 0; i < fldrs.Length; i++)
             {
-                ObjectSerializer.DeserializedObject ho = hsts[i];
-                WOLFolder h = new WOLFolder();
-                ((IObjectSerializable)h).SetData(ho.Settings, ho.Objects);
+                ObjectSerializer.DeserializedObject fo = fldrs[i];
+                WOLFolder f = new WOLFolder();
+                ((IObjectSerializable)f).SetData(fo.Settings, fo.Objects);
                 // The parent is set after the child has loaded, so while it loads, the child reads
                 // Workspace from its own field (normally null). A child file of a newer version
                 // therefore throws "ReadOnly flag not available".
-                h.ParentFolder = this;
-                this.Folders.Add(h);
+                f.ParentFolder = this;
+                this.Folders.Add(f);
             }
 
             this.DeviceTypes.Clear();
-            hsts = ObjectSerializer.DecodeObjects(objects, "D");
-            for (int i = 0; i < hsts.Length; i++)
+            ObjectSerializer.DeserializedObject[] types = ObjectSerializer.DecodeObjects(objects, "D");
+            for (int i = 0; i < types.Length; i++)
             {
-                ObjectSerializer.DeserializedObject ho = hsts[i];
-                WOLDeviceType h = new WOLDeviceType();
-                ((IObjectSerializable)h).SetData(ho.Settings, ho.Objects);
-                this.DeviceTypes.Add(h);
+                ObjectSerializer.DeserializedObject to = types[i];
+                WOLDeviceType dt = new WOLDeviceType();
+                ((IObjectSerializable)dt).SetData(to.Settings, to.Objects);
+                this.DeviceTypes.Add(dt);
             }
 
             _UnknownData.Clear();

@@ -838,7 +838,7 @@ namespace WOL
         public int SaveNewHosts(WOLFolder f, List<WOLHost> hosts, bool automatic)
         {
             bool UseWorkgroupList = (automatic ? WOLApp.INI["EnableList"] : WOLApp.INI["UserEnableList"]) == "1";
-            int Hosts = 0;
+            int AddedHosts = 0;
             foreach (WOLHost h in hosts)
             {
                 if (RootFolder.GetHost(h.MAC, WOLHost.HostIDTypes.MAC) == null)
@@ -859,7 +859,7 @@ namespace WOL
                     }
                     FTarget.AddHost(h);
                     h.IsSaved = true;
-                    Hosts++;
+                    AddedHosts++;
                     if (h.WorkGroup != "")
                     {
                         OnCheckWorkGroup(h.WorkGroup);
@@ -869,11 +869,11 @@ namespace WOL
             }
             // The saved list is only marked changed, which may autosave, when at least one host
             // was really added.
-            if (Hosts > 0)
+            if (AddedHosts > 0)
             {
                 OnSavedHostsChanged();
             }
-            return Hosts;
+            return AddedHosts;
         }
 
         /// <summary>
