@@ -38,7 +38,7 @@ namespace WOL
 
         #endregion General Windows
 
-        #region Specific Windows... indows
+        #region Specific Windows
 
         /// <summary>
         /// Is this specifically Windows Vista?
@@ -59,7 +59,7 @@ namespace WOL
         /// Like the other desktop and server checks, this is fixed to false on the handheld.
         /// </summary>
         public static bool IsOlderThanWinXP { get { return false; } }
-        #endregion Specific Windows... indows
+        #endregion Specific Windows
 
         #region Servers
 
@@ -95,8 +95,7 @@ namespace WOL
             // This is always false in this build and is never read from the system.
             get
             {
-                bool is64 = false;
-                return is64;
+                return false;
             }
         }
 
