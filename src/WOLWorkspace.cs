@@ -958,7 +958,7 @@ namespace WOL
             try
             {
                 Hosts = WOL.FindHosts();
-                bool FirstCheck = false;
+                bool HostsChanged = false;
                 if (Hosts.Length > 0)
                 {
                     foreach (WOLHost h in Hosts)
@@ -1002,12 +1002,12 @@ namespace WOL
                         {
                             NetworkFolder.AddHost(Old);
                         }
-                        FirstCheck = true;
+                        HostsChanged = true;
                     }
                 }
                 // One NetworkHostsChanged event is raised per pass, not one per host, and only if
                 // at least one host was added or replaced.
-                if (FirstCheck || NewHosts)
+                if (HostsChanged || NewHosts)
                 {
                     OnNetworkHostsChanged();
                     Application.DoEvents();
