@@ -892,8 +892,9 @@ namespace WOL
             settings["Name"] = _Name;
 
             // Device types used by hosts but missing from DeviceTypes are looked up by
-            // WOLDeviceType.GetDeviceType and saved too, so the file carries every type its hosts
-            // refer to. The DeviceTypes list itself is not changed.
+            // WOLDeviceType.GetAllDeviceType (a subfolder's hosts may use the workspace's types) and
+            // saved too, so the file carries every type its hosts refer to. The DeviceTypes list
+            // itself is not changed.
             List<WOLDeviceType> dt = new List<WOLDeviceType>();
             dt.AddRange(_DeviceTypes);
 
@@ -901,7 +902,7 @@ namespace WOL
             {
                 if (this.GetDeviceType(n) == null)
                 {
-                    dt.Add(WOLDeviceType.GetDeviceType(n));
+                    dt.Add(WOLDeviceType.GetAllDeviceType(n));
                 }
             }
 

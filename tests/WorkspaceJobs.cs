@@ -43,7 +43,12 @@ namespace WOL.Tests
             a.SecureOn = "abcdef";
             root.AddHost(a);
             office.AddHost(Host("pc2", "00:11:22:33:44:66", 4001));
-            lab.AddHost(Host("pc3", "00:11:22:33:44:77", 4002));
+            WOLHost c = Host("pc3", "00:11:22:33:44:77", 4002);
+            WOLDeviceType camera = new WOLDeviceType();
+            camera.Name = "Camera";
+            root.DeviceTypes.Add(camera);
+            c.UserDeviceType = camera.GUID;
+            lab.AddHost(c);
         }
 
         private static void AssertFilled()
@@ -62,6 +67,7 @@ namespace WOL.Tests
             Assert.Equal("abcdef", a.SecureOn);
             Assert.Equal("Office", root.GetHost("pc2", WOLHost.HostIDTypes.Name).FullFolderName);
             Assert.Equal("Office\\Lab", root.GetHost("pc3", WOLHost.HostIDTypes.Name).FullFolderName);
+            Assert.Equal("Camera", root.GetDeviceType(root.GetHost("pc3", WOLHost.HostIDTypes.Name).UserDeviceType).Name);
         }
 
         [Fact]
